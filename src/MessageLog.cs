@@ -60,9 +60,9 @@ public class MessageLog : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// True fades the log out, false fades it in.
+	/// True fades the log in, false fades it out.
 	/// </summary>
-	public void SetVisible(bool hidden) {
-		TweenAlpha.Begin(gameObject, 0.5f, hidden ? 0 : 1);
+	public void SetVisible(bool visible) {
+		TweenAlpha.Begin(gameObject, 0.5f, visible ? 1 : 0);
 	}
 }
