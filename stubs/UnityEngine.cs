@@ -296,7 +296,7 @@ namespace UnityEngine {
 			Time.frameCount++;
 			Time.time += Time.deltaTime;
 			var behaviours = Object.FindObjectsOfType<MonoBehaviour>();
-			foreach (var b in behaviours.Where(b => !b.started && b.enabled && b)) {
+			foreach (var b in behaviours.Where(b => !b.started && b.enabled)) {
 				b.started = true;
 				Call(b, "Start");
 			}
