@@ -84,12 +84,12 @@ public class LocalPlayer : Player {
 	}
 
 	static KeyCode ToAlphaNum(int value) {
-		// Unity's top-row digit key codes start at 48, so 3 gives the code for key 3.
-		return (KeyCode)(48 + value);
+		// The top-row digit key codes follow Alpha0, so 3 gives the code for key 3.
+		return KeyCode.Alpha0 + value;
 	}
 
 	static KeyCode ToKeyPadNum(int value) {
-		// Numeric keypad codes start at 256.
-		return (KeyCode)(256 + value);
+		// Numeric keypad codes follow Keypad0.
+		return KeyCode.Keypad0 + value;
 	}
 }
