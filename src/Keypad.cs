@@ -10,9 +10,9 @@ public class Keypad : MonoBehaviour {
 	public void SetKeypadEnabled(bool enable) {
 		var buttons = transform
 			.Cast<Transform>()
-			.Select(t => new { t, w = t.GetComponent<UIWidget>() })
-			.Where(a => a.w.depth > 0)
-			.Select(a => a.w.GetComponent<UIButton>());
+			.Select(t => t.GetComponent<UIWidget>())
+			.Where(w => w.depth > 0)
+			.Select(w => w.GetComponent<UIButton>());
  
 		foreach (var button in buttons) {
 			button.isEnabled = enable;
@@ -25,9 +25,9 @@ public class Keypad : MonoBehaviour {
 	public void SetEnoughEnabled(bool enable) {
 		var buttons = transform
 			.Cast<Transform>()
-			.Select(t => new { t, w = t.GetComponent<UIWidget>() })
-			.Where(a => a.w.depth <= 0)
-			.Select(a => a.w.GetComponent<UIButton>());
+			.Select(t => t.GetComponent<UIWidget>())
+			.Where(w => w.depth <= 0)
+			.Select(w => w.GetComponent<UIButton>());
  
 		foreach (var button in buttons) {
 			button.isEnabled = enable;

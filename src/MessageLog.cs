@@ -17,9 +17,8 @@ public class MessageLog : MonoBehaviour {
 		// created one if its duration is already zero.
 		var hidden = transform
 			.Cast<Transform>()
-			.Select(t => new { t, m = t.GetComponent<Message>() })
-			.Where(a => a.m.duration <= 0)
-			.Select(a => a.m);
+			.Select(t => t.GetComponent<Message>())
+			.Where(m => m.duration <= 0);
 
 		foreach (var m in hidden) {
 			m.Hide();

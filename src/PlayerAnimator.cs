@@ -99,7 +99,6 @@ public static class PlayerAnimatorExtension {
 	public static IEnumerator ThrowFingersAnimation(this Player[] players) {
 		var animators = players.Select(player => new { player, animator = player.GetComponent<PlayerAnimator>() })
 		                       .Where(a => a.animator != null)
-		                       .Select(a => new { a.player, a.animator })
 		                       .ToArray();
 
 		foreach(var a in animators) {
@@ -144,12 +143,11 @@ public static class PlayerAnimatorExtension {
 
 		yield return null;
 
-		var q = players.Select(player => new { player, animator = player.GetComponent<PlayerAnimator>() })
-		               .Where(a => a.animator != null)
-		               .Select(a => a.animator);
+		var animators = players.Select(player => player.GetComponent<PlayerAnimator>())
+		                       .Where(animator => animator != null);
 
-		foreach (var m in q) {
-			m.Idle();
+		foreach (var animator in animators) {
+			animator.Idle();
 		}
 	}
 }
