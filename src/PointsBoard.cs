@@ -9,15 +9,15 @@ public class PointsBoard : MonoBehaviour {
 	public string pointsFormat = "00";
 
 	public void Activate(Player player) {
-		var colors = transform
+		var widgets = transform
 			.Cast<Transform>()
 			.SelectMany(t => t.GetComponentsInChildren<UIWidget>(), (t, w) => new { w.gameObject, active = t.name == player.name});
 
-		foreach (var color in colors) {
+		foreach (var widget in widgets) {
 			TweenColor.Begin(
-				color.gameObject,
+				widget.gameObject,
 				duration,
-				color.active ? activeColor : inactiveColor);
+				widget.active ? activeColor : inactiveColor);
 		}
 	}
 
